@@ -19,7 +19,7 @@ namespace WPFUserControlLibrary
            = DependencyProperty.Register("Folder",
                typeof(string),
                typeof(FolderLookup),
-               new FrameworkPropertyMetadata() { BindsTwoWayByDefault = true });
+               new FrameworkPropertyMetadata((d, e) => ((FolderLookup)d).Text = (string)e.NewValue) { BindsTwoWayByDefault = true });
 
         [System.ComponentModel.DefaultValue(null)]
         public string Folder

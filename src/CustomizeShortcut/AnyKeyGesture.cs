@@ -130,15 +130,15 @@ namespace WPFUserControlLibrary.CustomizeShortcut
         }
 
         /// <summary>
-        /// With savedType true the result is the round-trippable form read back by
+        /// With translateModifiers true the result is the round-trippable form read back by
         /// GetAnyKeyGestureFromString; with false it is a display form that uses the character the
         /// key produces under the current layout.
         /// </summary>
-        public static string GetAnyKeyGestureToString(AnyKeyGesture anyKeyGesture, bool savedType = true)
+        public static string GetAnyKeyGestureToString(AnyKeyGesture anyKeyGesture, bool translateModifiers = true)
         {
             string anyKeyGestureStr = string.Empty;
 
-            if (savedType)
+            if (translateModifiers)
             {
                 try
                 {

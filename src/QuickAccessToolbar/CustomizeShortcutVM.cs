@@ -64,9 +64,9 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
                 }
             }
 
-            // loadSettings is false because this collection only lists the available commands for
-            // shortcut editing.
-            CommandsCollection = new QATCommandsCollectionVM(source, loadSettings: false);
+            // The separator goes last, so the Commands keys, counted over the commands alone, still
+            // match the Available indexes.
+            CommandsCollection = new QATCommandsCollectionVM(source, useSepAtTopOfList: false);
             CustomizeShortcutManager.AvailableCommands = CommandsCollection.Available;
             CustomizeShortcutManager.CustomizeShortcutLoad();
 

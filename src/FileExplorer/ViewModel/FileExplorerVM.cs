@@ -22,7 +22,7 @@ namespace WPFUserControlLibrary.FileExplorer.ViewModel
 
         public FileExplorerVM(Environment.SpecialFolder rootNode = Environment.SpecialFolder.MyComputer,
             ExplorerSelectionMode selectionMode = ExplorerSelectionMode.Extended,
-            DisplayMode displayMode = DisplayMode.Details, bool? showHiddenFile = null)
+            DisplayMode displayMode = ViewModel.DisplayMode.Details, bool? showHiddenFile = null)
         {
             // Without an explicit value, hidden files follow the user's Explorer "Hidden" setting,
             // where 1 means show; a missing value defaults to 1.
