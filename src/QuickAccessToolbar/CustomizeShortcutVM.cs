@@ -68,6 +68,7 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
             // match the Available indexes.
             CommandsCollection = new QATCommandsCollectionVM(source, useSepAtTopOfList: false);
             CustomizeShortcutManager.AvailableCommands = CommandsCollection.Available;
+            CustomizeShortcutManager.InitSettingsCustomizeShortcut(defaultShortcutSettings);
             CustomizeShortcutManager.CustomizeShortcutLoad();
 
             InitRefreshCommands();

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace WPFUserControlLibrary.Example
+{
+    public partial class App : Application
+    {
+    }
+}
