@@ -225,6 +225,7 @@ namespace WPFUserControlLibrary.FileExplorer.ViewModel
                 if (this.SetField(ref this.filter, value))
                 {
                     this.InicializeFileExtensionName();
+                    this.OnPropertyChanged(nameof(this.FileFilter));
                 }
             }
         }
