@@ -12,7 +12,6 @@ namespace WPFUserControlLibrary.Tree
     public class DataGridTreeList : System.Windows.Controls.DataGrid
     {
         private ITreeModel model;
-        private DataGridTreeNode root;
 
         public DataGridTreeList()
         {
@@ -38,7 +37,8 @@ namespace WPFUserControlLibrary.Tree
                 Rows.Clear();
                 if (model != null)
                 {
-                    root = new DataGridTreeNode(this, null, null);
+                    // The hidden root: expanding it shows the top-level rows.
+                    var root = new DataGridTreeNode(this, null, null);
                     root.IsExpanded = true;
                 }
             }
