@@ -132,9 +132,9 @@ namespace WPFUserControlLibrary
         private void SetItemVisibility(SelectionItem item)
         {
             // With ListSelected on, only selected items can stay visible; the wildcard is matched
-            // case-insensitively against the item's ToString().
+            // case-insensitively against the text the list shows, the item's ToString().
             bool listSelected = !ListSelected || item.IsSelected;
-            item.IsVisible = listSelected && Wildcard.IsMatch(item.Data.ToString(), Filter, RegexOptions.IgnoreCase, true);
+            item.IsVisible = listSelected && Wildcard.IsMatch(item.ToString(), Filter, RegexOptions.IgnoreCase, true);
         }
 
         private RoutedEventArgs RaiseSelectBtnClickEvent()

@@ -24,6 +24,8 @@ namespace WPFUserControlLibrary.Example
         {
             InitializeComponent();
 
+            // A bare file name typed in the lookup is joined to its InitialFolder.
+            FileBox.InitialFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
             Database.DataContext = new DatabaseConfigurationVM(new SqlSupport()) { ServerName = "localhost" };
             Explorer.DataContext = new FileExplorerVM { Filter = "Text files|*.txt;*.log|All files|*.*" };
             TreeGrid.Model = new FolderTreeModel();

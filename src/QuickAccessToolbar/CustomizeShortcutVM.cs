@@ -492,17 +492,9 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
             CustomizeShortcutManager.CustomizeShortcutReset();
             InitRefreshCommands(); // Dictionary Commands must be reset so that removed shortcuts are detected in NewShortcutAnyKeyGesture property
 
-            // re-init selected collection
-            if (Commands[AvailableSelectedIndex].Count > 0)
-            {
-                SelectedCommandId = Commands.Count > 0 ? Commands.FirstOrDefault().Value.FirstOrDefault().Id : null;
-                SelectedShortcuts = Commands.Count > 0 ? new ObservableCollection<ShortCut>(Commands.FirstOrDefault().Value) : null;
-            }
-            else
-            {
-                SelectedCommandId = Commands[availableSelectedIndex].FirstOrDefault().Id;
-                SelectedShortcuts = new ObservableCollection<ShortCut>(Commands[availableSelectedIndex]);
-            }
+            // re-init selected collection: the first command, whatever row was selected
+            SelectedCommandId = Commands.Count > 0 ? Commands.FirstOrDefault().Value.FirstOrDefault().Id : null;
+            SelectedShortcuts = Commands.Count > 0 ? new ObservableCollection<ShortCut>(Commands.FirstOrDefault().Value) : null;
 
             // If the index was already 0, the setter does nothing, so the assignments above are
             // what select the command.

@@ -16,6 +16,8 @@ namespace WPFUserControlLibrary.Tree
         public DataGridTreeList()
         {
             ItemsSource = Rows;
+            // Nodes insert and remove their children by row index, so the rows stay in tree order.
+            CanUserSortColumns = false;
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace WPFCustomControlLibrary
     public class MLabeledTextBox : HeaderedContentControl
     {
         public static readonly DependencyProperty TextProperty = DependencyProperty.Register("Text", typeof(string), typeof(MLabeledTextBox),
-            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+            new FrameworkPropertyMetadata(string.Empty, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, null, (d, value) => value ?? string.Empty));
 
         public static readonly DependencyProperty IsReadOnlyProperty = DependencyProperty.Register("IsReadOnly", typeof(bool), typeof(MLabeledTextBox));
 
@@ -29,6 +29,9 @@ namespace WPFCustomControlLibrary
 
         protected TextBox PART_TextBox { get; private set; }
 
+        /// <summary>
+        /// The text of the box; never null, as a TextBox's is not: null is coerced to "".
+        /// </summary>
         public string Text
         {
             get { return (string)GetValue(TextProperty); }
