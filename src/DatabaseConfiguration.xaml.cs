@@ -55,7 +55,9 @@ namespace WPFUserControlLibrary
             try
             {
                 password_changing = true;
-                ViewModel.Password = PasswordCtrl.Password;
+                // Clearing the box for a null DataContext leaves no view model to write to.
+                if (ViewModel != null)
+                    ViewModel.Password = PasswordCtrl.Password;
             }
             finally
             {

@@ -167,12 +167,17 @@ namespace WPFUserControlLibrary
         /// <summary>
         /// A bare name gets InitialFolder prepended, e.g. "C:\a" + "b.txt" gives "C:\a\b.txt". This
         /// lets a trimmed display map back to a full path. Text that has a directory instead makes
-        /// that directory the new InitialFolder. Empty text gives null.
+        /// that directory the new InitialFolder. Empty text gives null, and the trimmed display of
+        /// FileName gives FileName itself.
         /// </summary>
         string GetCoercedText(string text)
         {
             if (text.IsNullOrEmpty())
                 return null;
+
+            // Unedited trimmed text stands for the current FileName, whatever its folder.
+            if (ShowOnlyFileName && text == GetCoercedFileName(FileName))
+                return FileName;
 
             // Check if 'text' only provided fileName
             string dir = null;

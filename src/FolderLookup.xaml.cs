@@ -158,7 +158,7 @@ namespace WPFUserControlLibrary
         {
             try
             {
-                var dlg = new System.Windows.Forms.FolderBrowserDialog()
+                using var dlg = new System.Windows.Forms.FolderBrowserDialog()
                 {
                     SelectedPath = this.Folder,
                     RootFolder = this.RootFolder,

@@ -142,12 +142,13 @@ namespace WPFUserControlLibrary {
             if (ClearButton != null)
                 ClearButton.Click += ClearButton_Click;
 
-            // Adds a shortcut only for the flags that are true when the template is applied. Later
-            // changes go through the change callbacks below.
-            if (OpenDefaultAppOnF2Key)
+            // Adds a shortcut only for the flags that are true when the template is applied, and
+            // only once when the template is applied again. Later changes go through the change
+            // callbacks below.
+            if (OpenDefaultAppOnF2Key && !InputBindings.Contains(KeyF2Binding))
                 InputBindings.Add(KeyF2Binding);
 
-            if (OpenLookupOnF4Key)
+            if (OpenLookupOnF4Key && !InputBindings.Contains(KeyF4Binding))
                 InputBindings.Add(KeyF4Binding);
         }            
         

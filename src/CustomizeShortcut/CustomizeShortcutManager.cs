@@ -71,8 +71,8 @@ namespace WPFUserControlLibrary.CustomizeShortcut
             {
                 XmlElement itemElement = doc.CreateElement(CommandElementName);
                 itemElement.AddElement(IdElementName, items.Key);
-                // A null list writes a Command with no Shortcuts element; loading that file then
-                // throws at the missing element.
+                // A null list writes a Command with no Shortcuts element; loading that file gives
+                // the command an empty list.
                 if (items.Value != null)
                 {
                     XmlElement shortcutElement = doc.CreateElement(ShortcutsElementName);
@@ -132,8 +132,9 @@ namespace WPFUserControlLibrary.CustomizeShortcut
                         XmlElement shortcutsElement = commandElement.GetSingleElement(ShortcutsElementName);
 
                         IList<string> shortCuts = new List<string>();
-                        foreach (XmlElement shortcutElement in shortcutsElement.GetElementList(ShortcutElementName))
-                            shortCuts.Add(shortcutElement.InnerText);
+                        if (shortcutsElement != null)
+                            foreach (XmlElement shortcutElement in shortcutsElement.GetElementList(ShortcutElementName))
+                                shortCuts.Add(shortcutElement.InnerText);
 
                         // A repeated Id in the file throws here.
                         CustomizeShortcutItems.Add(id, shortCuts);
@@ -182,10 +183,10 @@ namespace WPFUserControlLibrary.CustomizeShortcut
                                     catch (Exception)
                                     {
                                         // Strings KeyGesture rejects become AnyKeyGesture; one
-                                        // that also fails gives a null gesture and that add
-                                        // throws.
+                                        // that also fails gives a null gesture and is skipped.
                                         AnyKeyGesture anyKeyGesture = AnyKeyGesture.GetAnyKeyGestureFromString(shortcutStr);
-                                        InputBindings.Add(new System.Windows.Input.InputBinding(commandItemVM.Command, anyKeyGesture));
+                                        if (anyKeyGesture != null)
+                                            InputBindings.Add(new System.Windows.Input.InputBinding(commandItemVM.Command, anyKeyGesture));
                                     }
                                 }
                             }

@@ -19,6 +19,8 @@ namespace WPFUserControlLibrary.ProgressBars
 
       private StepProgressDialogManager progressDialog;
 
+      private readonly ManualResetEventSlim progressDialogCreated = new ManualResetEventSlim();
+
       #endregion
 
       public SpinnerManager() { }
@@ -29,15 +31,17 @@ namespace WPFUserControlLibrary.ProgressBars
          // WPF windows need an STA thread. ShowDialog runs its own message loop there, so the
          // spinner keeps animating while the calling thread is busy.
          thread.SetApartmentState(ApartmentState.STA);
+         progressDialogCreated.Reset();
          thread.Start();
 
-         // Gives the new thread time to create progressDialog before Start returns.
-         Thread.Sleep(100);
+         // Waits until the new thread has created progressDialog, so Stop always finds it.
+         progressDialogCreated.Wait();
       }
 
       private void ThreadProc()
       {
          progressDialog = new StepProgressDialogManager(additionalText: Resources.PleaseWait);
+         progressDialogCreated.Set();
          progressDialog.ShowDialog();
       }
 

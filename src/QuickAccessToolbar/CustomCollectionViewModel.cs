@@ -118,9 +118,9 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
                 return;
             }
 
-            while (items.Count > 0)
+            foreach (ItemViewModelBase item in items)
             {
-                _current.Add((ItemViewModelBase)items[0]);
+                _current.Add(item);
             }
         }
 
@@ -139,11 +139,11 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
                 return;
             }
 
-            // The loop ends only if each removal from Current also drops that entry from items, as
-            // a list's bound selection does.
-            while (items.Count > 0)
+            // A copy is walked, because a list's bound selection drops each entry that leaves
+            // Current.
+            foreach (ItemViewModelBase item in items.Cast<ItemViewModelBase>().ToList())
             {
-                _current.Remove((ItemViewModelBase)items[0]);
+                _current.Remove(item);
             }
         }
 

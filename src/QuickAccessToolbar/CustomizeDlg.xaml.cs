@@ -31,6 +31,15 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
                viewModel.RequestClose += Close;
             }
          };
+
+         // The view model outlives the dialog, so a closed dialog lets go of it.
+         Closed += (s, e) =>
+         {
+            if (ViewModel != null)
+            {
+               ViewModel.RequestClose -= Close;
+            }
+         };
       }
 
       private CustomizeDlgVM ViewModel => DataContext as CustomizeDlgVM;

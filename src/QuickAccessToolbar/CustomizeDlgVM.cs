@@ -149,8 +149,8 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
                 CommandsCollection.Insert(CurrentSelectedIndex, selectedItems);
 
                 // This advances the available selection by one so repeated clicks add consecutive
-                // entries.
-                if (availableInd < CommandsCollection.Available.Count)
+                // entries; the last entry stays selected.
+                if (availableInd < CommandsCollection.Available.Count - 1)
                 {
                     availableInd++;
                 }

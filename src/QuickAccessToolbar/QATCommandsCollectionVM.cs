@@ -16,7 +16,7 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
 
       /// <summary>
       /// Maps a control taken from the toolbar back to its available item by QuickAccessToolBarId.
-      /// Null input and unsupported control types are ignored.
+      /// Null input, unsupported control types and IDs with no available item are ignored.
       /// </summary>
       public void AddToQatList(object obj)
       {
@@ -45,6 +45,11 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
                objId = menuItem.QuickAccessToolBarId;
             }
 
+            if (obj is RibbonMenuButton menuButton)
+            {
+               objId = menuButton.QuickAccessToolBarId;
+            }
+
             if (obj is RibbonToggleButton toggleButton)
             {
                objId = toggleButton.QuickAccessToolBarId;
@@ -63,7 +68,10 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
             }
 
             var keyValuePair = GetAvailableItemById(objId.ToString());
-            _current.Add(keyValuePair);
+            if (keyValuePair != null)
+            {
+               _current.Add(keyValuePair);
+            }
 
          }
       }

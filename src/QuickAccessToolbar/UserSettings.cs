@@ -225,7 +225,7 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
         /// <summary>
         /// Used by the constructor and sets the field directly, so nothing is saved during loading.
         /// A missing file is created from the defaults without a current on-top element, so later
-        /// loads fall back to the stored default.
+        /// loads fall back to the stored default; the defaults are also taken in memory.
         /// </summary>
         public void LoadSettings()
         {
@@ -273,6 +273,9 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
 
                 // save document
                 CreateXml(newDoc, DirectoryPath, SettingsFileName);
+
+                _items.AddRange(DefaultItems);
+                quickAccessToolbarOnTop = DefaultQuickAccessToolbarOnTopValue;
             }
         }
     }

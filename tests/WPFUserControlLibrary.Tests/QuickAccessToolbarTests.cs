@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Talnonex.Utilities.Interfaces;
 using Talnonex.WPF.Interfaces;
 using WPFUserControlLibrary.QuickAccessToolbar;
@@ -57,6 +58,18 @@ namespace WPFUserControlLibrary.Tests
             Assert.Equal(new[] { "a", "b", "e", "c", "d" }, CurrentIds(commands));
         }
 
+        [Fact(Timeout = 5000)]
+        public async Task AddingAndRemovingAPlainListOfItemsEnds()
+        {
+            var commands = Commands("open", "save");
+            var picked = new[] { commands.Available[1], commands.Available[0] };
+
+            await Task.Run(() => commands.Add(picked));
+            Assert.Equal(new[] { "save", "open" }, CurrentIds(commands));
+            await Task.Run(() => commands.Remove(new[] { commands.Available[1] }));
+            Assert.Equal(new[] { "open" }, CurrentIds(commands));
+        }
+
         [Fact]
         public void SelectedItemsMapIdsBackToTheAvailableItems()
         {
@@ -83,8 +96,11 @@ namespace WPFUserControlLibrary.Tests
             var defaults = new[] { "open", "save" }.ToList();
             try
             {
-                // As ExtendedQuickAccessToolbar does: construct, then Load.
+                // The first run writes the defaults and holds them at once.
                 var settings = new UserSettings(app, defaults);
+                Assert.Equal(defaults, settings.Items);
+                Assert.True(settings.QuickAccessToolbarOnTop);
+                // As ExtendedQuickAccessToolbar does: construct, then Load.
                 settings.Load();
                 Assert.Equal(defaults, settings.Items);
                 Assert.True(settings.QuickAccessToolbarOnTop);

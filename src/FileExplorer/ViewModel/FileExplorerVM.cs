@@ -538,6 +538,8 @@ namespace WPFUserControlLibrary.FileExplorer.ViewModel
             }
             catch (Exception)
             {
+                // The cache is emptied too, so later filter changes show no partial list.
+                this.AllFiles.Clear();
                 return Enumerable.Empty<FileVM>();
             }
         }
@@ -671,7 +673,11 @@ namespace WPFUserControlLibrary.FileExplorer.ViewModel
             }
         }
 
-        private bool IsParentPath(string path, string targetPath) => path.StartsWith(targetPath);
+        /// <summary>
+        /// Compares whole folder names, so "C:\AB" is not below "C:\A".
+        /// </summary>
+        private bool IsParentPath(string path, string targetPath) =>
+            (path.TrimEnd('\\') + '\\').StartsWith(targetPath.TrimEnd('\\') + '\\');
 
         #endregion
     }
