@@ -184,9 +184,10 @@ namespace WPFUserControlLibrary
             // A path GetDirectoryName rejects is treated like a bare name.
             try { dir = System.IO.Path.GetDirectoryName(text); }
             catch { }
+            // Without an InitialFolder a bare name stays as it is.
             if (dir.IsNullOrEmpty())
             {
-                return System.IO.Path.Combine(InitialFolder, text);
+                return System.IO.Path.Combine(InitialFolder ?? string.Empty, text);
             }
             else
             {
