@@ -15,7 +15,7 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
 
         protected override void Init()
         {
-            // IMPORTANT: call base paronts init 
+            // IMPORTANT: call the base Init first
             base.Init();
             if (_sepAtTopOfList)
             {

@@ -461,7 +461,7 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
 
          // Refreshes the header each time the menu opens, so it reflects placement changes made
          // elsewhere.
-         ribbonMenuButton.DropDownOpened += (e, a) =>
+         ribbonMenuButton.DropDownOpened += (sender, args) =>
                                             {
                                                UpdateShowAboveBelowTheRibbonStr();
                                             };
@@ -673,8 +673,8 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
                }
                else if (obj is RibbonRadioButton qatRadioButton)
                {
-                  var rbnERadioButton = FindQatIdInRibbon(qatRadioButton.QuickAccessToolBarId.ToString()) as RibbonRadioButton;
-                  qatRadioButton.Command = rbnERadioButton?.Command;
+                  var rbnRadioButton = FindQatIdInRibbon(qatRadioButton.QuickAccessToolBarId.ToString()) as RibbonRadioButton;
+                  qatRadioButton.Command = rbnRadioButton?.Command;
                }
             }
          }

@@ -67,10 +67,10 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
                return;
             }
 
-            var keyValuePair = GetAvailableItemById(objId.ToString());
-            if (keyValuePair != null)
+            var availableItem = GetAvailableItemById(objId.ToString());
+            if (availableItem != null)
             {
-               _current.Add(keyValuePair);
+               _current.Add(availableItem);
             }
 
          }

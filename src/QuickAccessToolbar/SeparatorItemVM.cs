@@ -7,7 +7,7 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
     {
         public const string SeparatorId = "Sep";
 
-        public SeparatorItemVM(string id = "Sep")
+        public SeparatorItemVM(string id = SeparatorId)
             : base(id)
         {
         }
