@@ -57,7 +57,7 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
                 foreach (var item in items)
                 {
                     CommandItemVM commandItem = item as CommandItemVM;
-                    if (commandItem != null && commandItem?.Command != null)
+                    if (commandItem != null && commandItem.Command != null)
                     {
                         source.Add(item);
                     }
@@ -181,7 +181,7 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
                 if (item.Id == id)
                 {
                     CommandItemVM commandItem = item as CommandItemVM;
-                    if (commandItem != null && commandItem != null)
+                    if (commandItem != null)
                     {
                         label = commandItem.Label;
                         break;
@@ -222,12 +222,12 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
 
                         if (CustomizeShortcutManager.CustomizeShortcutItems.TryGetValue(commandItem.Id, out shortcuts))
                         {
-                            foreach(var item1 in shortcuts)
+                            foreach(var savedShortcut in shortcuts)
                             {
                                 // The saved string is parsed and formatted again so that the
                                 // gesture's display text follows the formatting of
                                 // GetAnyKeyGestureToString with its flag set to true.
-                                anyKeyGesture = AnyKeyGesture.GetAnyKeyGestureFromString(item1);
+                                anyKeyGesture = AnyKeyGesture.GetAnyKeyGestureFromString(savedShortcut);
                                 var str = AnyKeyGesture.GetAnyKeyGestureToString(anyKeyGesture, true);
                                 anyKeyGesture = new AnyKeyGesture(anyKeyGesture.Key, anyKeyGesture.Modifiers, str);
 
@@ -553,11 +553,11 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
                 }
                 else
                 {
-                    // assing a new shortcut
+                    // assign a new shortcut
                     this.SelectedShortcuts.Add(new ShortCut(SelectedCommandId, this.NewShortcutAnyKeyGesture));
                 }
 
-                if (saveChangesToList == true)
+                if (saveChangesToList)
                 {
                     // get a list of shortcut strings that can be used to save changes to settings
                     var shortcutStrs = new List<string>();
@@ -609,8 +609,7 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
         /// <returns></returns>
         public string ShortcutChangedTitle(string originalTitle, string shortcutTitle, bool onStart)
         {
-            string title = string.Empty;
-            title = originalTitle;            
+            string title = originalTitle;
             if (onStart)
             {
                 title = GetTitleWithShortcutBase(originalTitle, shortcutTitle);
@@ -625,20 +624,19 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
                     if (splitArr2.Count() > 1)
                     {
                         string keyStr = splitArr2[0];
-                        object gestureResult = null;
+                        AnyKeyGesture gesture = null;
                         // A parse failure is treated the same as "not a shortcut": the bracketed
                         // text is kept and the shortcut is appended.
                         try
                         {
-                            gestureResult = AnyKeyGesture.GetAnyKeyGestureFromString(keyStr);
+                            gesture = AnyKeyGesture.GetAnyKeyGestureFromString(keyStr);
                         }
                         catch (Exception)
                         {
 
                         }
-                        AnyKeyGesture gesture = (gestureResult as AnyKeyGesture);
 
-                        if (gesture != null && gesture != null)
+                        if (gesture != null)
                         {
                             title = string.Empty;
                             // Joins the pieces before the last " (" back together, so earlier
@@ -722,7 +720,7 @@ namespace WPFUserControlLibrary.QuickAccessToolbar
         }
 
         /// <summary>
-        /// Refresh MainRibbon items ToolTipts
+        /// Refresh MainRibbon items ToolTips
         /// </summary>
         public void RefreshMainRibbon(bool onStart = false)
         {
