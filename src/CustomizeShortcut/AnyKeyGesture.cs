@@ -67,11 +67,11 @@ namespace WPFUserControlLibrary.CustomizeShortcut
                 return true;
 
             if (key == Key.KanaMode ||
-                key == Key.KanaMode ||
+                key == Key.HangulMode ||
                 key == Key.JunjaMode ||
                 key == Key.FinalMode ||
                 key == Key.HanjaMode ||
-                key == Key.HanjaMode ||
+                key == Key.KanjiMode ||
                 key == Key.Sleep ||
                 key == Key.ImeProcessed ||
                 key == Key.OemEnlw ||
@@ -231,23 +231,23 @@ namespace WPFUserControlLibrary.CustomizeShortcut
             int bufferCapacity = 64;
             int virtualKey = KeyInterop.VirtualKeyFromKey(k);
             // Map type 0 turns the virtual key into a scan code.
-            uint nonVirtualKey = User32.MapVirtualKey((uint)KeyInterop.VirtualKeyFromKey(k), (uint)0);
-            byte[] array = new byte[256];
+            uint scanCode = User32.MapVirtualKey((uint)virtualKey, 0);
+            byte[] keyState = new byte[256];
             // A key-state byte with the high bit set marks that key as held; 16, 17 and 18 are the
             // virtual keys for Shift, Control and Alt.
             if ((m & ModifierKeys.Shift) == ModifierKeys.Shift)
-                array[16] = 128;
+                keyState[16] = 128;
             if ((m & ModifierKeys.Control) == ModifierKeys.Control)
-                array[17] = 128;
+                keyState[17] = 128;
             if ((m & ModifierKeys.Alt) == ModifierKeys.Alt)
-                array[18] = 128;
+                keyState[18] = 128;
 
             StringBuilder stringBuilder = new StringBuilder(bufferCapacity);
-            if (User32.ToUnicode((uint)virtualKey, nonVirtualKey, array, stringBuilder, bufferCapacity, 0) != 0)
+            if (User32.ToUnicode((uint)virtualKey, scanCode, keyState, stringBuilder, bufferCapacity, 0) != 0)
                 result = stringBuilder.ToString();
             // A second ToUnicode call, made after the result is read, leaves this buffer's
             // contents out of the returned value.
-            User32.ToUnicode(65, 30, array, stringBuilder, bufferCapacity, 0);
+            User32.ToUnicode(65, 30, keyState, stringBuilder, bufferCapacity, 0);
 
             return result;
         }
