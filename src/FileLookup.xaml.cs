@@ -358,10 +358,10 @@ namespace WPFUserControlLibrary
         /// </summary>
         void OnPaste(object sender, DataObjectPastingEventArgs e)
         {
-            string past = e.SourceDataObject.GetData(typeof(string)) as string;
-            if (past != null)
+            string pastedText = e.SourceDataObject.GetData(typeof(string)) as string;
+            if (pastedText != null)
             {
-                string proposed_text = Text.Insert(CaretIndex, past);
+                string proposed_text = Text.Insert(CaretIndex, pastedText);
                 if (!IsValidInputString(proposed_text))
                     e.CancelCommand();
             }

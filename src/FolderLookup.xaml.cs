@@ -203,8 +203,8 @@ namespace WPFUserControlLibrary
     /// </summary>
     public class LookupSelectionChangingEventArgs : RoutedEventArgs
     {
-        public LookupSelectionChangingEventArgs(RoutedEvent rountedEvent, string oldValue, string newValue)
-            : base(rountedEvent)
+        public LookupSelectionChangingEventArgs(RoutedEvent routedEvent, string oldValue, string newValue)
+            : base(routedEvent)
         {
             OldValue = oldValue;
             NewValue = newValue;
@@ -216,8 +216,8 @@ namespace WPFUserControlLibrary
 
     public class LookupSelectionChangedEventArgs : RoutedEventArgs
     {
-        public LookupSelectionChangedEventArgs(RoutedEvent rountedEvent, string value)
-            : base(rountedEvent)
+        public LookupSelectionChangedEventArgs(RoutedEvent routedEvent, string value)
+            : base(routedEvent)
         {
             Value = value;
         }

@@ -133,8 +133,8 @@ namespace WPFUserControlLibrary
         {
             // With ListSelected on, only selected items can stay visible; the wildcard is matched
             // case-insensitively against the text the list shows, the item's ToString().
-            bool listSelected = !ListSelected || item.IsSelected;
-            item.IsVisible = listSelected && Wildcard.IsMatch(item.ToString(), Filter, RegexOptions.IgnoreCase, true);
+            bool shownBySelection = !ListSelected || item.IsSelected;
+            item.IsVisible = shownBySelection && Wildcard.IsMatch(item.ToString(), Filter, RegexOptions.IgnoreCase, true);
         }
 
         private RoutedEventArgs RaiseSelectBtnClickEvent()
