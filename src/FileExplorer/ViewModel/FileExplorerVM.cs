@@ -501,9 +501,9 @@ namespace WPFUserControlLibrary.FileExplorer.ViewModel
                             // FilterIndex selects the extension group, e.g. "*.txt;*.Log" becomes
                             // {".txt", ".log"}. An index past the groups, or a pattern without
                             // '.', throws and empties the list.
-                            var fileExtensionsArray = this.FileExtensions[this.FilterIndex]
+                            var extensions = this.FileExtensions[this.FilterIndex]
                                 .Split(';').Select(item => item.Substring(item.IndexOf('.')).ToLower()).ToHashSet();
-                            var matchesAll = fileExtensionsArray.Contains(".*");
+                            var matchesAll = extensions.Contains(".*");
                             foreach (var file in directoryInfo.EnumerateFiles().OrderBy(d => d.Name))
                             {
                                 // Reparse points and system files are always skipped; hidden files
@@ -523,7 +523,7 @@ namespace WPFUserControlLibrary.FileExplorer.ViewModel
                                         continue;
                                     }
                                 }
-                                if (!matchesAll && !fileExtensionsArray.Contains(file.Extension.ToLower()))
+                                if (!matchesAll && !extensions.Contains(file.Extension.ToLower()))
                                 {
                                     continue;
                                 }
